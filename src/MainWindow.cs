@@ -630,7 +630,7 @@ namespace LogViewer
         {
             if (e.Key == Key.Return && e.Key == Key.Return)
             {
-                btnSearchDown_Click(sender, e);
+                btnSearchUp_Click(sender, e);
             }
         }
 

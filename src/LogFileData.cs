@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Windows;
 using System.Xml;
 using System.Xml.Linq;
@@ -94,8 +95,11 @@ namespace LogViewer
             foreach (var startLogUi in startingLogUis)
             {
                 // Starts and completions are paired only by their order in time, not by request;
-                // First throws if completions run out, and surplus completions are ignored.
-                var returnLogUi = returnLogUis.First(); //Get the first one
+                // surplus completions are ignored.
+                var returnLogUi = returnLogUis.FirstOrDefault(); //Get the first one
+                // A start with no completion left, such as a request still running when the log
+                // ended, has no timing, and neither have the later ones.
+                if (returnLogUi == null) { break; }
                 returnLogUis.Remove(returnLogUi); //Remove the item from the collection.
 
                 var startTime = DateTime.Parse(startLogUi.Time);
@@ -131,12 +135,13 @@ namespace LogViewer
                 sr.Close();
 
                 // try to deal with bad content
-                contents = contents.Replace("&#x0", "");
+                contents = Regex.Replace(contents, "&#x0+;", "");
 
                 return XElement.Parse(contents);
             }
-            catch (FileNotFoundException)
+            catch (IOException e)
             {
+                MessageBox.Show("Could not load the log: " + e.Message);
                 return null;
             }
             catch (XmlException)

@@ -174,7 +174,7 @@ namespace LogViewer
                 if (startIndex != -1)
                 {
                     // Skips the '<' and an optional '/' so only the tag name is coloured.
-                    if (_logContentText[startIndex + 1] == '/')
+                    if (startIndex + 1 < _logContentText.Length && _logContentText[startIndex + 1] == '/')
                     {
                         startIndex += 2;
                     }
@@ -229,9 +229,10 @@ namespace LogViewer
             {
                 int keywordStartIndex = index;
 
-                // Walks back to the '\r' that starts the current line, so the blue range covers
-                // everything from the line break up to the '=' of the attribute.
-                while (!_logContentText[keywordStartIndex].Equals('\r'))
+                // Walks back to the '\r' that starts the current line, or to the text's start when
+                // no line break comes before, so the blue range covers everything from there up to
+                // the '=' of the attribute.
+                while (keywordStartIndex > 0 && !_logContentText[keywordStartIndex].Equals('\r'))
                 {
                     keywordStartIndex--;
                 }

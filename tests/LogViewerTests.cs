@@ -25,6 +25,8 @@ namespace LogViewer.Tests
             logFileData.FilteredData.Add(Entry("2013-12-2 10:00:03", "Start Request", "Save"));
             logFileData.FilteredData.Add(Entry("2013-12-2 10:00:05", "Request Completed.", null));
             logFileData.FilteredData.Add(Entry("2013-12-2 10:00:01", "Start Request", "Load"));
+            // Still running when the log ends: no completion follows it.
+            logFileData.FilteredData.Add(Entry("2013-12-2 10:00:11", "Start Request", "Quit"));
             var fileName = Path.GetTempFileName();
 
             try

@@ -438,7 +438,7 @@ namespace LogViewer
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Performance", "CA1822:MarkMembersAsStatic")]
         private void filterTextBox_KeyDown(object sender, KeyEventArgs e)
         {
-            if (e.Key == Key.Return && e.Key == Key.Return)
+            if (e.Key == Key.Return)
             {
                 // Gray text marks that the current filter text has been applied. Any other key
                 // turns it black again to show the text was edited since.
@@ -470,7 +470,7 @@ namespace LogViewer
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Performance", "CA1822:MarkMembersAsStatic")]
         private void filterTextBox_KeyUp(object sender, KeyEventArgs e)
         {
-            if (e.Key != Key.Return && e.Key != Key.Return)
+            if (e.Key != Key.Return)
             {
                 filterTextBox.Foreground = Brushes.Black;
             }
@@ -568,7 +568,7 @@ namespace LogViewer
 
         private void btnSearchDown_KeyDown(object sender, KeyEventArgs e)
         {
-            if (e.Key == Key.Return && e.Key == Key.Return)
+            if (e.Key == Key.Return)
             {
                 btnSearchDown_Click(sender, e);
             }
@@ -629,7 +629,7 @@ namespace LogViewer
 
         private void btnSearchUp_KeyDown(object sender, KeyEventArgs e)
         {
-            if (e.Key == Key.Return && e.Key == Key.Return)
+            if (e.Key == Key.Return)
             {
                 btnSearchUp_Click(sender, e);
             }
@@ -637,7 +637,7 @@ namespace LogViewer
 
         private void searchTextBox_KeyDown(object sender, KeyEventArgs e)
         {
-            if (e.Key == Key.Return && e.Key == Key.Return)
+            if (e.Key == Key.Return)
             {
                 btnSearchDown_Click(sender, e);
             }

@@ -65,15 +65,15 @@ namespace LogViewer
                 }
 
                 //--Attachments--
-                var attackFound = false;
+                var attachmentFound = false;
                 // Every child node of the entry, text included, counts as an attachment.
                 foreach (var attXml in logXml.Nodes())
                 {
-                    attackFound = true;
+                    attachmentFound = true;
                     logUi.XAttach().Add(attXml);
                 }
 
-                if (attackFound)
+                if (attachmentFound)
                 {
                     logUi.HasAttach = "Yes";
                 }

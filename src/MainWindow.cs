@@ -307,7 +307,7 @@ namespace LogViewer
         /// </summary>
         private bool passesFilter(object o)
         {
-            LogUI l = o as LogUI;
+            LogUI logUi = o as LogUI;
             bool filterLevel = false;
             bool filterText = false;
 
@@ -319,7 +319,7 @@ namespace LogViewer
             {
                 foreach (var stringLevel in _acceptableLevelsForFilter)
                 {
-                    filterLevel = filterLevel || l.Level.Equals(stringLevel);
+                    filterLevel = filterLevel || logUi.Level.Equals(stringLevel);
                 }
             }
 
@@ -331,14 +331,14 @@ namespace LogViewer
                 {
                     textFilter = textFilter.ToUpper();
 
-                    filterText = l.Time.ToUpper().Contains(textFilter) ||
-                                 l.FullMessage.ToUpper().Contains(textFilter) ||
-                                 l.Sender.ToUpper().Contains(textFilter) ||
-                                 l.Level.ToUpper().Contains(textFilter);
+                    filterText = logUi.Time.ToUpper().Contains(textFilter) ||
+                                 logUi.FullMessage.ToUpper().Contains(textFilter) ||
+                                 logUi.Sender.ToUpper().Contains(textFilter) ||
+                                 logUi.Level.ToUpper().Contains(textFilter);
 
-                    if (l.HasAttach.Equals("Yes"))
+                    if (logUi.HasAttach.Equals("Yes"))
                     {
-                        filterText = filterText || l.XAttach().ToString().ToUpper().Contains(textFilter);
+                        filterText = filterText || logUi.XAttach().ToString().ToUpper().Contains(textFilter);
                     }
                 }
             }

@@ -130,8 +130,7 @@ namespace LogViewer
 
         public static string FormatTime(string time)
         {
-            bool tempValue;
-            return FormatTime(time, out tempValue);
+            return FormatTime(time, out _);
         }
 
         public static string FormatTime(string time, out bool usedLegacy)
@@ -172,28 +171,28 @@ namespace LogViewer
                 };
 
             //Replace the zeros
-            var tempStr = String.Copy(time);
+            var paddedTime = time;
             var index = 0;
             // Positions are checked in the string as already padded, so each inserted zero shifts
             // the later separators into their expected place; the input must be long enough to
             // reach every position or indexing throws.
             foreach (var position in expected)
             {
-                if (tempStr[position] == expectCharacter[index])
+                if (paddedTime[position] == expectCharacter[index])
                 {
                     // For example "2011-1-7 2:1:5" is padded here to "2011-01-07 02:01:5".
-                    tempStr = tempStr.Insert(position - 1, "0");
+                    paddedTime = paddedTime.Insert(position - 1, "0");
                 }
                 index++;
             }
 
             //Some log statements don't have any milliseconds to zero pad them
-            if (tempStr.Length < 19)
+            if (paddedTime.Length < 19)
             {
-                tempStr = tempStr.Insert(17, "0");
+                paddedTime = paddedTime.Insert(17, "0");
             }
 
-            return tempStr;
+            return paddedTime;
         }
     }
 }

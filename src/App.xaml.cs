@@ -37,13 +37,13 @@ namespace LogViewer
             }
 
             //Regular run command line arguments
-            var hasDevFlag = e.Args.Any(item => (string.CompareOrdinal(item, DeveloperModeFlag)) == 0);
+            var hasDevFlag = e.Args.Any(item => string.CompareOrdinal(item, DeveloperModeFlag) == 0);
             var args = e.Args;
             if (hasDevFlag)
             {
                 // Every "/dev" is dropped wherever it appears, so "log.xml /dev x" still passes
                 // "log.xml" and "x" to the window.
-                args = e.Args.Where(item => (string.CompareOrdinal(item, DeveloperModeFlag)) != 0).Select(item => item).ToArray();
+                args = e.Args.Where(item => string.CompareOrdinal(item, DeveloperModeFlag) != 0).ToArray();
             }
             MainWindow window;
 
@@ -71,8 +71,6 @@ namespace LogViewer
             var logFileData = new LogFileData();
             logFileData.LoadLogFileData(sourceFileName);
             logFileData.SavePerformaceLog(destFileName);
-
-            return;
         }
     }
 }

@@ -185,29 +185,29 @@ namespace LogViewer
 
                     // The tag name ends at the first line break or just before the next '>',
                     // whichever comes first. Example: "<a/>" at index 0 gives startIndex 1, '>' at
-                    // 3, so potentialEndIndex2 is 2. That is '/', which drops it to 1, so only "a"
+                    // 3, so beforeTagCloseIndex is 2. That is '/', which drops it to 1, so only "a"
                     // is coloured.
-                    int potentialEndIndex1 = _logContentText.IndexOf("\r\n", startIndex);
-                    int potentialEndIndex2 = _logContentText.IndexOf(">", startIndex) - 1;
+                    int lineBreakIndex = _logContentText.IndexOf("\r\n", startIndex);
+                    int beforeTagCloseIndex = _logContentText.IndexOf(">", startIndex) - 1;
                     int endIndex;
 
-                    if (potentialEndIndex2 < 0)
+                    if (beforeTagCloseIndex < 0)
                     {
                         break;
                     }
 
-                    if (_logContentText[potentialEndIndex2].Equals('/'))
+                    if (_logContentText[beforeTagCloseIndex].Equals('/'))
                     {
-                        potentialEndIndex2--;
+                        beforeTagCloseIndex--;
                     }
 
-                    if (potentialEndIndex1 == -1)
+                    if (lineBreakIndex == -1)
                     {
-                        endIndex = potentialEndIndex2;
+                        endIndex = beforeTagCloseIndex;
                     }
                     else
                     {
-                        endIndex = Math.Min(potentialEndIndex1, potentialEndIndex2);
+                        endIndex = Math.Min(lineBreakIndex, beforeTagCloseIndex);
                     }
 
                     syntaxHighlightStart = GetPoint(LogContent.Document.ContentStart, startIndex);
@@ -250,17 +250,17 @@ namespace LogViewer
 
         /// <summary>
         /// Walks the document one symbol at a time and counts only positions that follow text or
-        /// have nothing behind them. This turns x, a character index into the plain text, into a
-        /// TextPointer, stepping over element boundaries such as Paragraph and Run starts that
-        /// GetPositionAtOffset would count. If x runs past the end, it returns the last reachable
-        /// position instead of null.
+        /// have nothing behind them. This turns characterIndex, an index into the plain text, into
+        /// a TextPointer, stepping over element boundaries such as Paragraph and Run starts that
+        /// GetPositionAtOffset would count. If characterIndex runs past the end, it returns the
+        /// last reachable position instead of null.
         /// </summary>
-        private static TextPointer GetPoint(TextPointer start, int x)
+        private static TextPointer GetPoint(TextPointer start, int characterIndex)
         {
             TextPointer end = start;
             int i = 0;
 
-            while (i < x && end != null)
+            while (i < characterIndex && end != null)
             {
                 if (end.GetPointerContext(LogicalDirection.Backward) == TextPointerContext.Text || end.GetPointerContext(LogicalDirection.Backward) == TextPointerContext.None)
                 {
